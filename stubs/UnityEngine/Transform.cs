@@ -58,15 +58,11 @@ namespace UnityEngine
         {
         }
 
-        // The rect that children lay themselves out in: a plain transform has none.
-        internal virtual Vector2 RectSize()
+        // The rect that children lay themselves out in, in screen pixels: a plain transform has none.
+        internal virtual void GetRect(out Vector2 corner, out Vector2 size)
         {
-            return new Vector2(0f, 0f);
-        }
-
-        internal virtual Vector2 RectCorner()
-        {
-            return this.position;
+            corner = this.position;
+            size = new Vector2(0f, 0f);
         }
     }
 
@@ -86,13 +82,11 @@ namespace UnityEngine
         {
             get
             {
-                Vector2 size = this.parent == null ? new Vector2(0f, 0f) : this.parent.RectSize();
-                Vector2 corner = this.parent == null ? new Vector2(0f, 0f) : this.parent.RectCorner();
+                Vector2 corner;
+                Vector2 size;
+                this.GetRect(out corner, out size);
 
-                float x = this.anchorMin.x + (this.anchorMax.x - this.anchorMin.x) * this.pivot.x;
-                float y = this.anchorMin.y + (this.anchorMax.y - this.anchorMin.y) * this.pivot.y;
-
-                return new Vector3(corner.x + x * size.x + this.anchoredPosition.x, corner.y + y * size.y + this.anchoredPosition.y, 0f);
+                return new Vector3(corner.x + this.pivot.x * size.x, corner.y + this.pivot.y * size.y, 0f);
             }
         }
 
@@ -105,21 +99,26 @@ namespace UnityEngine
                 this.anchoredPosition.y + oldPosition.y - newPosition.y);
         }
 
-        internal override Vector2 RectSize()
+        // Its size is sizeDelta plus the anchors' spread times the parent rect's size; without a
+        // parent it lies in a zero-size rect at (0, 0).
+        internal override void GetRect(out Vector2 corner, out Vector2 size)
         {
-            Vector2 parentSize = this.parent == null ? new Vector2(0f, 0f) : this.parent.RectSize();
+            Vector2 parentCorner = new Vector2(0f, 0f);
+            Vector2 parentSize = new Vector2(0f, 0f);
 
-            return new Vector2(
+            if (this.parent != null)
+                this.parent.GetRect(out parentCorner, out parentSize);
+
+            size = new Vector2(
                 this.sizeDelta.x + (this.anchorMax.x - this.anchorMin.x) * parentSize.x,
                 this.sizeDelta.y + (this.anchorMax.y - this.anchorMin.y) * parentSize.y);
-        }
 
-        internal override Vector2 RectCorner()
-        {
-            Vector3 position = this.position;
-            Vector2 size = this.RectSize();
+            float x = this.anchorMin.x + (this.anchorMax.x - this.anchorMin.x) * this.pivot.x;
+            float y = this.anchorMin.y + (this.anchorMax.y - this.anchorMin.y) * this.pivot.y;
 
-            return new Vector2(position.x - this.pivot.x * size.x, position.y - this.pivot.y * size.y);
+            corner = new Vector2(
+                parentCorner.x + x * parentSize.x + this.anchoredPosition.x - this.pivot.x * size.x,
+                parentCorner.y + y * parentSize.y + this.anchoredPosition.y - this.pivot.y * size.y);
         }
     }
 }
