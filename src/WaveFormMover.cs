@@ -92,13 +92,13 @@ public class WaveFormMover : MonoBehaviour
             this.musicBlockImage = this.musicBlockRectTransform.GetComponent<Image>();
             this.musicBlockImage.color = waveFormTransparancyColor;
 
-            float defaultBlockWifthModifier = 0.625f;
+            float defaultBlockWidthModifier = 0.625f;
 
             // Adapt block GameObject to the wave form
             this.musicBlockRectTransform.pivot = new Vector2(0f, pivotYMultiplier);
             // Width is steps times defaultBlockWidth times 0.625, e.g. 1 step with a default width
             // of 50 gives 31.25.
-            this.musicBlockRectTransform.sizeDelta = new Vector2(this.deltaCoefficient * defaultBlockWidth * defaultBlockWifthModifier, Screen.height * heightMultiplier);
+            this.musicBlockRectTransform.sizeDelta = new Vector2(this.deltaCoefficient * defaultBlockWidth * defaultBlockWidthModifier, Screen.height * heightMultiplier);
             this.musicBlockRectTransform.anchoredPosition = new Vector2(0, 0);
             // Anchors are in parent-relative units, so the x anchor is the start step times
             // minNoteStep.
@@ -123,7 +123,7 @@ public class WaveFormMover : MonoBehaviour
                 secondChildImage.color = waveFormTransparancyColor;
 
                 secondChildRectTransform.pivot = new Vector2(0f, 0f);
-                secondChildRectTransform.sizeDelta = new Vector2(this.deltaCoefficient * defaultBlockWidth * defaultBlockWifthModifier, Screen.height * heightMultiplier);
+                secondChildRectTransform.sizeDelta = new Vector2(this.deltaCoefficient * defaultBlockWidth * defaultBlockWidthModifier, Screen.height * heightMultiplier);
 
                 secondChildRectTransform.anchoredPosition = new Vector2(0, 0);
                 Vector2 position = new Vector2(minNoteStep * (relativeStartTime), waveFormTopSide.anchorMin.y);
@@ -155,7 +155,7 @@ public class WaveFormMover : MonoBehaviour
 
     public SingleMusicPattern[] musicPatterns;
 
-    private RectTransform waveFormWrapperRectTranform;
+    private RectTransform waveFormWrapperRectTransform;
 
     private float xPosition;
     private float yPosition;
@@ -190,10 +190,10 @@ public class WaveFormMover : MonoBehaviour
     public void Initialize()
     {
         // Prepare references
-        this.waveFormWrapperRectTranform = this.waveFormWrapperTransform.GetComponent<RectTransform>();
+        this.waveFormWrapperRectTransform = this.waveFormWrapperTransform.GetComponent<RectTransform>();
 
         // Save first Y
-        this.originalYPosition = this.waveFormWrapperRectTranform.anchorMin.y;
+        this.originalYPosition = this.waveFormWrapperRectTransform.anchorMin.y;
         this.yPosition = this.originalYPosition;
 
         this.xPosition = 1f;
@@ -222,7 +222,7 @@ public class WaveFormMover : MonoBehaviour
                     ref this.waveFormBottomSide
                 );
 
-        // Get simultaneous hegiht delta
+        // Get simultaneous height delta
         for (int i = this.musicPatterns[0].musicBlocks.Length - 1; i >= 0; i--)
         {
             MusicBlock musicBlock = this.musicPatterns[0].musicBlocks[i];
@@ -255,8 +255,8 @@ public class WaveFormMover : MonoBehaviour
         {
             Vector2 position = new Vector2(this.xPosition, this.yPosition);
 
-            this.waveFormWrapperRectTranform.anchorMin = position;
-            this.waveFormWrapperRectTranform.anchorMax = position;
+            this.waveFormWrapperRectTransform.anchorMin = position;
+            this.waveFormWrapperRectTransform.anchorMax = position;
 
             // The width factor cancels the width scaling of tempo, so anchor speed in parent units
             // is the same on any screen.
