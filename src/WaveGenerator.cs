@@ -74,8 +74,8 @@ public class WaveGenerator : MonoBehaviour
 
                 // Height spans the distance between the top and bottom lines plus a block height.
                 this.blockRectTransform.sizeDelta = new Vector2(0,
-                            ((RectTransform)this.waveFormTopRectTransform.transform).position.y
-                            - ((RectTransform)this.waveFormBottomRectTransform.transform).position.y
+                            this.waveFormTopRectTransform.position.y
+                            - this.waveFormBottomRectTransform.position.y
                             + blockHeightDelta
                 );
             }
@@ -84,8 +84,8 @@ public class WaveGenerator : MonoBehaviour
                 this.blockRectTransform.pivot = new Vector2(1f, 1f);
 
                 this.blockRectTransform.sizeDelta = new Vector2(0,
-                            ((RectTransform)this.waveFormTopRectTransform.transform).position.y
-                            - ((RectTransform)this.waveFormBottomRectTransform.transform).position.y
+                            this.waveFormTopRectTransform.position.y
+                            - this.waveFormBottomRectTransform.position.y
                             + blockHeightDelta
                 );
             }
@@ -96,7 +96,7 @@ public class WaveGenerator : MonoBehaviour
                 // Centred pivot with double height covers both lanes.
                 this.blockRectTransform.sizeDelta = new Vector2(0,
                         blockHeightDelta * 2f
-                        + (((RectTransform)this.waveFormTopRectTransform.transform).position.y - ((RectTransform)this.waveFormBottomRectTransform.transform).position.y) * 2f
+                        + (this.waveFormTopRectTransform.position.y - this.waveFormBottomRectTransform.position.y) * 2f
                 );
             }
         }
