@@ -47,7 +47,7 @@ public class WaveFormMover : MonoBehaviour
             this.yOffset = yOffset;
 
             // Prepare prefab
-            float pivotYMultiplier;
+            float pivotY;
             float heightMultiplier;
 
             switch (this.waveBlockType)
@@ -60,14 +60,14 @@ public class WaveFormMover : MonoBehaviour
                     blockPrefab = singleBlockPrefab;
                     // A pivot y of 1 hangs the block down from its anchor; a pivot y of 0 below
                     // makes top blocks grow upward.
-                    pivotYMultiplier = 1f;
+                    pivotY = 1f;
                     heightMultiplier = .041f;
                     break;
                 case StaticConstants.WaveBlockType.simultaneous:
                     this.yOffset = waveFormBottomSide.anchorMin.y;
 
                     blockPrefab = simultaneousBlockPrefab;
-                    pivotYMultiplier = 1f;
+                    pivotY = 1f;
                     // Heights are fractions of screen height, so simultaneous blocks come out
                     // taller than single ones on any resolution.
                     heightMultiplier = .069f;
@@ -77,7 +77,7 @@ public class WaveFormMover : MonoBehaviour
 
                     this.yOffset = waveFormTopSide.anchorMin.y;
 
-                    pivotYMultiplier = 0f;
+                    pivotY = 0f;
                     heightMultiplier = .041f;
                     break;
             }
@@ -95,7 +95,7 @@ public class WaveFormMover : MonoBehaviour
             float defaultBlockWidthModifier = 0.625f;
 
             // Adapt block GameObject to the wave form
-            this.musicBlockRectTransform.pivot = new Vector2(0f, pivotYMultiplier);
+            this.musicBlockRectTransform.pivot = new Vector2(0f, pivotY);
             // Width is steps times defaultBlockWidth times 0.625, e.g. 1 step with a default width
             // of 50 gives 31.25.
             this.musicBlockRectTransform.sizeDelta = new Vector2(this.deltaCoefficient * defaultBlockWidth * defaultBlockWidthModifier, Screen.height * heightMultiplier);
